@@ -153,7 +153,7 @@ namespace JalteTro.TimeSync
                 SYSTEMTIME st = new SYSTEMTIME();
                 st.FromDateTime(dt);
                 Win32API.SetLocalTime(ref st);
-                return new KeyValuePair<bool, string>(true, dt.ToString("yyyy年MM月dd日 HH时mm分ss秒ms毫秒"));
+                return new KeyValuePair<bool, string>(true, dt.ToString("yyyy年MM月dd日 HH时mm分ss秒fff毫秒"));
             }
             catch (Exception e)
             {

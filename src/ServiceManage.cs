@@ -137,7 +137,8 @@ namespace JalteTro.TimeSync
                     string path = @"SYSTEM\CurrentControlSet\Services\" + serviceName;
                     // A missing key makes OpenSubKey return null and the exception yields an empty
                     // string.
-                    str_path = Registry.LocalMachine.OpenSubKey(path).GetValue("ImagePath").ToString();
+                    using (var key = Registry.LocalMachine.OpenSubKey(path))
+                        str_path = key.GetValue("ImagePath").ToString();
                     // Quotes around ImagePath are removed so the path can be used directly.
                     str_path = str_path.Replace("\"", string.Empty);
                 }
