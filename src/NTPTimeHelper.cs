@@ -38,6 +38,7 @@ namespace JalteTro.TimeSync
                     var th = obj as Thread;
                     if (th != null)
                     {
+                        System.Net.Sockets.Socket socket = null;
                         try
                         {
                             byte[] ntpData = new byte[48];
@@ -47,7 +48,7 @@ namespace JalteTro.TimeSync
                             // IPv6 first address makes that server fail, and it is silently
                             // skipped.
                             var iPEndPoint = new System.Net.IPEndPoint(System.Net.Dns.GetHostEntry(ntpServer).AddressList[0], 123);
-                            var socket = new System.Net.Sockets.Socket(
+                            socket = new System.Net.Sockets.Socket(
                                 System.Net.Sockets.AddressFamily.InterNetwork, 
                                 System.Net.Sockets.SocketType.Dgram, 
                                 System.Net.Sockets.ProtocolType.Udp); 
@@ -80,7 +81,7 @@ namespace JalteTro.TimeSync
                             lock (oLocker)
                                 dic.Add(th, threadDt);
                         }
-                        catch { }
+                        catch { socket?.Close(); }
                     }
                 });
                 thread.IsBackground = true;
@@ -146,13 +147,14 @@ namespace JalteTro.TimeSync
         /// <returns></returns>
         public static KeyValuePair<bool,string> SetLocalMachineTime(DateTime dt)
         {
-            // The result is true whenever SetLocalTime returns; its bool result is not examined.
-            // Changing the clock needs the system-time privilege.
+            // SetLocalTime returns false when the clock was not changed, e.g. without the
+            // system-time privilege.
             try
             {
                 SYSTEMTIME st = new SYSTEMTIME();
                 st.FromDateTime(dt);
-                Win32API.SetLocalTime(ref st);
+                if (!Win32API.SetLocalTime(ref st))
+                    return new KeyValuePair<bool, string>(false, "修改本机时间失败！");
                 return new KeyValuePair<bool, string>(true, dt.ToString("yyyy年MM月dd日 HH时mm分ss秒fff毫秒"));
             }
             catch (Exception e)

@@ -66,6 +66,7 @@ namespace JalteTro.TimeSync
                 reader.ReadLine();
             }
             pro.WaitForExit();
+            pro.Close();
         }
         static string QuoteArgument(string value)
         {
@@ -102,12 +103,12 @@ namespace JalteTro.TimeSync
         /// <returns></returns>
         public static KeyValuePair<bool,string> UnInstall(string serviceFileName,string serviceName)
         {
-            // A given service name takes precedence over the file path; the path is used only if
-            // that file exists.
+            // A given service name takes precedence over the file's name, which is used, as in
+            // Install, only if that file exists.
             string serviceToDelete = string.Empty;
             if (File.Exists(serviceFileName))
             {
-                serviceToDelete = serviceFileName;
+                serviceToDelete = Path.GetFileNameWithoutExtension(serviceFileName);
             }
             if (!string.IsNullOrEmpty(serviceName))
             {
@@ -170,9 +171,9 @@ namespace JalteTro.TimeSync
                     if (service.Status == ServiceControllerStatus.Stopped)
                     {
                         service.Start();
-                        // WaitForStatus has no timeout, so this blocks until the service reports
-                        // Running.
-                        service.WaitForStatus(ServiceControllerStatus.Running);
+                        // Waits up to 30 seconds for Running; a service that never gets there
+                        // throws a TimeoutException, reported as failure below.
+                        service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
                     }
                 }
                 return new KeyValuePair<bool, string>(true, "");
