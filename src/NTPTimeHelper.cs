@@ -72,11 +72,10 @@ namespace JalteTro.TimeSync
                             // 500 ms, added to seconds * 1000.
                             var milliseconds = (intPart * 1000ul) + ((fractPart * 1000ul) / 0x100000000L);
 
-                            //ConvertServerTime
-                            var server_st = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                            server_st = server_st.AddMilliseconds((long) milliseconds);
+                            var serverTime = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                            serverTime = serverTime.AddMilliseconds(milliseconds);
                             // Converted to local time because SetLocalTime expects local, not UTC.
-                            var threadDt = server_st.ToLocalTime();
+                            var threadDt = serverTime.ToLocalTime();
 
                             lock (oLocker)
                                 dic.Add(th, threadDt);
@@ -97,11 +96,11 @@ namespace JalteTro.TimeSync
                     if (dic.Count > 0)
                         break;
                 }
-                System.Threading.Thread.Sleep(1);
+                Thread.Sleep(1);
             }
             // Remaining workers are aborted on a separate background thread so the caller does not
             // wait for them.
-            System.Threading.Thread checkThread = new System.Threading.Thread
+            Thread checkThread = new Thread
             (() =>
             {
                 Thread[] runningThreads;
@@ -120,8 +119,7 @@ namespace JalteTro.TimeSync
             {
                 lock (oLocker)
                 {
-                    var firstSuccessResultPair = dic.FirstOrDefault();
-                    return firstSuccessResultPair.Value;
+                    return dic.FirstOrDefault().Value;
                 }
             }
             return null;
