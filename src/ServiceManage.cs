@@ -41,8 +41,7 @@ namespace JalteTro.TimeSync
         /// <param name="commands">dos命令</param>
         static void ExecBatCommand(string[] commands)
         {
-            Process pro = null;
-            pro = new Process();
+            Process pro = new Process();
             pro.StartInfo.FileName = "cmd.exe";
             pro.StartInfo.UseShellExecute = false;
             pro.StartInfo.CreateNoWindow = true;
@@ -150,9 +149,9 @@ namespace JalteTro.TimeSync
 
                 return str_path;
             }
-            catch (Exception eee)
+            catch (Exception e)
             {
-                throw eee;
+                throw e;
             }
         }
         /// <summary>
